@@ -80,6 +80,10 @@ namespace CreateMaterial
             // 縁取り
             public bool outLineCheck;
             public float outLineSize;
+            public int outLineSelect;
+            public byte outLineColor_R;
+            public byte outLineColor_G;
+            public byte outLineColor_B;
             // ドットのふくらみ
             public int swellSelect;
             public float swellValue;
