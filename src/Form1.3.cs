@@ -870,7 +870,7 @@ namespace CreateMaterial
 			Graphics g = Graphics.FromImage(_dispBitmap);
 			
 			//ビットマップ再描写
-			g.DrawImage(_dispBitmap, points);
+			g.DrawImage(this.editPictureBox.Image, points);
 
 			this.editPictureBox.Image = _dispBitmap;
 
@@ -903,7 +903,7 @@ namespace CreateMaterial
 			Graphics g = Graphics.FromImage(_dispBitmap);
 			
 			//ビットマップ再描写
-			g.DrawImage(_dispBitmap, points);
+			g.DrawImage(this.editPictureBox.Image, points);
 
 			this.editPictureBox.Image = _dispBitmap;
 
@@ -937,7 +937,7 @@ namespace CreateMaterial
 			Graphics g = Graphics.FromImage(_dispBitmap);
 			
 			//ビットマップ再描写
-			g.DrawImage(_dispBitmap, points);
+			g.DrawImage(this.editPictureBox.Image, points);
 
 			this.editPictureBox.Image = _dispBitmap;
 
@@ -970,7 +970,7 @@ namespace CreateMaterial
 			Graphics g = Graphics.FromImage(_dispBitmap);
 			
 			//ビットマップ再描写
-			g.DrawImage(_dispBitmap, points);
+			g.DrawImage(this.editPictureBox.Image, points);
 
 			this.editPictureBox.Image = _dispBitmap;
 

@@ -69,7 +69,9 @@ static class Ui
 
     public static ToolStripMenuItem Menu(this Form1 form, string name)
     {
-        return (ToolStripMenuItem)form.MainMenuStrip.Items.Find(name, true).Single();
+        return form.MainMenuStrip.Items.Cast<ToolStripMenuItem>()
+            .SelectMany(top => top.DropDownItems.OfType<ToolStripMenuItem>())
+            .Single(item => item.Name == name);
     }
 
     /// <summary>A mouse click on a control that has no PerformClick (CheckBox, ListView, Panel).</summary>
@@ -105,12 +107,12 @@ static class Ui
     }
 
     /// <summary>Answers the next modal dialog from a timer started before the click.</summary>
-    public static void Answer(Action<Form> answer)
+    public static void Answer(Action<Form> answer, string title = null)
     {
         var timer = new System.Windows.Forms.Timer { Interval = 100 };
         timer.Tick += (s, e) =>
         {
-            var dialog = Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Modal);
+            var dialog = Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Modal && f.Visible && (title == null || f.Text == title));
             if (dialog == null) return;
             timer.Stop();
             timer.Dispose();
@@ -139,7 +141,7 @@ static class Ui
     {
         Answer(dialog =>
         {
-            dialog.Controls.OfType<ComboBox>().First(c => c.Text == "").Text = path;
+            dialog.Controls.OfType<ComboBox>().Where(c => c.GetType() == typeof(ComboBox)).OrderBy(c => c.Top).First().Text = path;
             Press(dialog, "Save");
         });
     }
@@ -156,6 +158,49 @@ static class Ui
             for (int x = 0; x < bitmap.Width; x++)
                 if (match(bitmap.GetPixel(x, y))) n++;
         return n;
+    }
+
+    /// <summary>Types a colour into the R, G and B boxes named prefix + R/G/B + NumericUpDown.</summary>
+    public static void Rgb(this Form1 form, string prefix, Color color)
+    {
+        form.Find<NumericUpDown>(prefix + "RNumericUpDown").Value = color.R;
+        form.Find<NumericUpDown>(prefix + "GNumericUpDown").Value = color.G;
+        form.Find<NumericUpDown>(prefix + "BNumericUpDown").Value = color.B;
+    }
+
+    /// <summary>Types the three dot colours 色1, 色2 and 色3.</summary>
+    public static void Dots(this Form1 form, Color c1, Color c2, Color c3)
+    {
+        form.Rgb("c1", c1);
+        form.Rgb("c2", c2);
+        form.Rgb("c3", c3);
+    }
+
+    /// <summary>Sets 密度, 最小径 and 最大径 and presses 素材作成.</summary>
+    public static Bitmap Make(this Form1 form, int spots, int minR, int maxR)
+    {
+        form.Find<NumericUpDown>("spotCountNumeric").Value = spots;
+        form.Find<NumericUpDown>("minRNumericUpDown").Value = minR;
+        form.Find<NumericUpDown>("maxRNumericUpDown").Value = maxR;
+        form.Find<Button>("makeButton").PerformClick();
+        return form.Image("editPictureBox");
+    }
+
+    /// <summary>
+    /// How much wider than tall the spots are: edges met along the columns (one pair for every
+    /// pixel of width) over edges met along the rows (one pair for every pixel of height).
+    /// </summary>
+    public static double Stretch(Bitmap bitmap, Color background)
+    {
+        Func<int, int, bool> spot = (x, y) => !Same(bitmap.GetPixel(x, y), background);
+        int alongRows = 0, alongColumns = 0;
+        for (int y = 0; y < bitmap.Height; y++)
+            for (int x = 1; x < bitmap.Width; x++)
+                if (spot(x, y) != spot(x - 1, y)) alongRows++;
+        for (int x = 0; x < bitmap.Width; x++)
+            for (int y = 1; y < bitmap.Height; y++)
+                if (spot(x, y) != spot(x, y - 1)) alongColumns++;
+        return (double)alongColumns / alongRows;
     }
 
     public static bool Same(Color a, Color b)
