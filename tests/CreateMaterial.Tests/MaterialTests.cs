@@ -115,10 +115,10 @@ public class MaterialTests
             form.Find<ListView>("shapeListView").Pick(1);
             form.Find<NumericUpDown>("ratio1NumericUpDown").Value = 2.0m;
             Assert.Equal(2.0f, Ui.Data(form, "dotRatio"));
-            Assert.InRange(Ui.Stretch(form.Make(3, 30, 30), Color.White), 1.6, 2.4);
+            Assert.InRange(Ui.Stretch(form.Make(10, 16, 16), Color.White), 1.5, 2.5);
 
             form.Menu("新規作成ToolStripMenuItem").PerformClick();
-            Assert.InRange(Ui.Stretch(form.Make(3, 30, 30), Color.White), 0.8, 1.2);
+            Assert.InRange(Ui.Stretch(form.Make(10, 16, 16), Color.White), 0.8, 1.2);
         });
     }
 
@@ -130,12 +130,12 @@ public class MaterialTests
             form.Find<ListView>("shapeListView").Pick(1);
             form.Find<NumericUpDown>("ratio1NumericUpDown").Value = 2.0m;
             form.Find<NumericUpDown>("angleNumeric").Value = 90;
-            Assert.InRange(Ui.Stretch(form.Make(3, 30, 30), Color.White), 0.35, 0.75);
+            Assert.InRange(Ui.Stretch(form.Make(10, 16, 16), Color.White), 0.4, 0.7);
 
             form.Find<ListView>("shapeListView").Pick(0);
             form.Find<NumericUpDown>("angleNumeric").Value = 0;
-            form.Find<NumericUpDown>("longNumericUpDown").Value = 40;
-            Assert.InRange(Ui.Stretch(form.Make(3, 20, 20), Color.White), 2.4, 4.5);
+            form.Find<NumericUpDown>("longNumericUpDown").Value = 20;
+            Assert.InRange(Ui.Stretch(form.Make(10, 10, 10), Color.White), 2.0, 4.0);
         });
     }
 
