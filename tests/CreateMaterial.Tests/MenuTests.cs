@@ -15,9 +15,15 @@ public class MenuTests
         return Path.Combine(folder, Guid.NewGuid().ToString("N") + ".png");
     }
 
-    /// <summary>Reads a saved PNG and removes it, so that the next save dialog opens on no images.</summary>
-    static Bitmap Saved(string path)
+    /// <summary>
+    /// Saves through the menu item, answering its dialog with a new file name, then reads the PNG
+    /// and removes it, so that the next save dialog opens on no images.
+    /// </summary>
+    static Bitmap SaveThrough(Form1 form, string menuItem)
     {
+        string path = TempPng();
+        Ui.AnswerSave(path);
+        form.Menu(menuItem).PerformClick();
         using (var file = new Bitmap(path))
         {
             var copy = new Bitmap(file);
@@ -77,10 +83,7 @@ public class MenuTests
     {
         Ui.Run(form =>
         {
-            string path = TempPng();
-            Ui.AnswerSave(path);
-            form.Menu("完成画像保存ToolStripMenuItem").PerformClick();
-            using (var saved = Saved(path))
+            using (var saved = SaveThrough(form, "完成画像保存ToolStripMenuItem"))
             {
                 Assert.Equal(new Size(64, 64), saved.Size);
                 Assert.Equal(form.Image("complatePictureBox").GetPixel(30, 30), saved.GetPixel(30, 30));
@@ -95,11 +98,8 @@ public class MenuTests
     {
         Ui.Run(form =>
         {
-            string path = TempPng();
-            Ui.AnswerSave(path);
-            form.Menu("編集画像保存ToolStripMenuItem").PerformClick();
             Bitmap complete = form.Image("complatePictureBox");
-            using (var saved = Saved(path))
+            using (var saved = SaveThrough(form, "編集画像保存ToolStripMenuItem"))
             {
                 Assert.Equal(new Size(256, 256), saved.Size);
                 for (int i = 0; i < 200; i += 7)
@@ -115,10 +115,7 @@ public class MenuTests
         Ui.Run(form =>
         {
             form.Find<ComboBox>("imgSizeComboBox").SelectedIndex = 7;
-            string path = TempPng();
-            Ui.AnswerSave(path);
-            form.Menu("編集画像保存ToolStripMenuItem").PerformClick();
-            using (var saved = Saved(path)) Assert.Equal(new Size(144, 144), saved.Size);
+            using (var saved = SaveThrough(form, "編集画像保存ToolStripMenuItem")) Assert.Equal(new Size(144, 144), saved.Size);
         });
     }
 
@@ -130,10 +127,7 @@ public class MenuTests
             Ui.Click(form.Find<CheckBox>("transCheckBox"));
             for (int i = 0; i < 20; i++) form.Find<Button>("transRightButton").PerformClick();
             form.Find<CheckBox>("gradeCheckBox").Checked = true;
-            string path = TempPng();
-            Ui.AnswerSave(path);
-            form.Menu("編集画像保存ToolStripMenuItem").PerformClick();
-            using (var saved = Saved(path))
+            using (var saved = SaveThrough(form, "編集画像保存ToolStripMenuItem"))
             {
                 Assert.True(saved.GetPixel(1, 100).R > 240);
                 Assert.True(saved.GetPixel(254, 100).R < 15);
@@ -146,11 +140,8 @@ public class MenuTests
     {
         Ui.Run(form =>
         {
-            string path = TempPng();
-            Ui.AnswerSave(path);
-            form.Menu("編集表示画像保存ToolStripMenuItem1").PerformClick();
             Bitmap edit = form.Image("editPictureBox");
-            using (var saved = Saved(path))
+            using (var saved = SaveThrough(form, "編集表示画像保存ToolStripMenuItem1"))
             {
                 Assert.Equal(new Size(256, 256), saved.Size);
                 for (int i = 0; i < 256; i += 5) Assert.Equal(edit.GetPixel(i, 255 - i), saved.GetPixel(i, 255 - i));

@@ -93,7 +93,6 @@ static class Ui
         Click(list);
     }
 
-
     public static T Field<T>(object owner, string name)
     {
         var field = owner.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance);
