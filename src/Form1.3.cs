@@ -277,6 +277,15 @@ namespace CreateMaterial
 			brightBarValue = 0f;
 			DrawTransBar(brightBarValue);
 
+			blurBarValue = 1;
+			gradeType = false;
+			materialData.lineSelect = 0;
+			materialData.lineSize = 0.1f;
+			materialData.outLineSelect = 0;
+			materialData.outLineSize = 1.0f;
+			materialData.swellSelect = 0;
+			materialData.swellValue = 0.2f;
+
 			// Changing the index runs the size handler, which recentres the box. The size is then
 			// set directly as well, and a change of size runs Optimize through SizeChanged.
 			imgSizeComboBox.SelectedIndex = 2;
@@ -308,6 +317,16 @@ namespace CreateMaterial
 			c3RNumericUpDown.Value = 105;
 			c3GNumericUpDown.Value = 105;
 			c3BNumericUpDown.Value = 105;
+
+			lineColorPanel.BackColor = Color.FromArgb(192, 192, 192);
+			lineRNumericUpDown.Value = 192;
+			lineGNumericUpDown.Value = 192;
+			lineBNumericUpDown.Value = 192;
+
+			outLineColorPanel.BackColor = Color.FromArgb(0, 0, 0);
+			outLineRNumericUpDown.Value = 0;
+			outLineGNumericUpDown.Value = 0;
+			outLineBNumericUpDown.Value = 0;
 
 			this.InitializeObject();
 		}

@@ -41,6 +41,17 @@ public class MenuTests
             form.Rgb("c1", Color.Red);
             form.Rgb("back", Color.Blue);
             form.Find<NumericUpDown>("ratio1NumericUpDown").Value = 3;
+            form.Rgb("line", Color.FromArgb(0, 200, 200));
+            form.Rgb("outLine", Color.FromArgb(255, 0, 255));
+            foreach (var name in new[] { "switch2Panel", "switch3Panel", "switch4Panel" })
+            {
+                var panel = form.Find<Panel>(name);
+                for (int i = 0; i < 3; i++) Ui.MouseDown(panel, panel.Width - 1);
+            }
+            Ui.Click(form.Find<Panel>("switchPanel"));
+            form.Find<CheckBox>("blurCheckBox").Checked = true;
+            for (int i = 0; i < 3; i++) form.Find<Button>("blurRightButton").PerformClick();
+            form.Find<CheckBox>("blurCheckBox").Checked = false;
             form.Make(50, 20, 30);
             form.Menu("新規作成ToolStripMenuItem").PerformClick();
             Assert.Equal(800, form.Find<NumericUpDown>("spotCountNumeric").Value);
@@ -53,6 +64,18 @@ public class MenuTests
             Assert.True(Ui.Same(Color.White, form.Find<Panel>("backPanel").BackColor));
             Assert.Equal((byte)220, Ui.Data(form, "dot1Color_R"));
             Assert.Equal((byte)255, Ui.Data(form, "backColor_B"));
+            Assert.True(Ui.Same(Color.Silver, form.Find<Panel>("lineColorPanel").BackColor));
+            Assert.True(Ui.Same(Color.Black, form.Find<Panel>("outLineColorPanel").BackColor));
+            Assert.Equal((byte)192, Ui.Data(form, "lineColor_B"));
+            Assert.Equal((byte)0, Ui.Data(form, "outLineColor_B"));
+            Assert.Equal(0, Ui.Data(form, "lineSelect"));
+            Assert.Equal(0.1f, Ui.Data(form, "lineSize"));
+            Assert.Equal(0, Ui.Data(form, "outLineSelect"));
+            Assert.Equal(1.0f, Ui.Data(form, "outLineSize"));
+            Assert.Equal(0, Ui.Data(form, "swellSelect"));
+            Assert.Equal(0.2f, Ui.Data(form, "swellValue"));
+            Assert.False(Ui.Field<bool>(form, "gradeType"));
+            Assert.Equal(1, Ui.Field<int>(form, "blurBarValue"));
         });
     }
 
