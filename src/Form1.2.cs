@@ -209,6 +209,7 @@ namespace CreateMaterial
                             }
                             // 輪郭を描画
 
+                            ellipsePath.Dispose();
                             break;
                         case 1:
                             radiusX = diameter * materialData.dotRatio;
@@ -238,6 +239,7 @@ namespace CreateMaterial
                             }
                             // 輪郭を描画
 
+                            ellipsePath2.Dispose();
                             break;
                         case 2:
                             radiusX = diameter * materialData.dotRatio;
@@ -254,6 +256,7 @@ namespace CreateMaterial
                             if (y > editSize.Height - pp1a.Y + (diameter / 2 - 1)) y = (editSize.Height - pp1a.Y + (diameter / 2 - 1));
                             //グラディエーションブラシ作成
                             RectangleF gradientRect = new RectangleF(x - (radiusX / 2), y - (radiusY / 2), radiusX, radiusY);
+                            brush.Dispose();
                             brush = new LinearGradientBrush(gradientRect, spotColor, Color.DimGray, LinearGradientMode.ForwardDiagonal);
                             GraphicsPath ellipsePath3 = CreateRotatedEllipse(x, y, radiusX, radiusY, materialData.angle);
                             g.FillPath(brush, ellipsePath3);
@@ -264,6 +267,7 @@ namespace CreateMaterial
 
                             // 輪郭を描画
 
+                            ellipsePath3.Dispose();
                             break;
                         case 3:
                             radiusX = diameter * materialData.dotRatio;
@@ -284,6 +288,7 @@ namespace CreateMaterial
 
                             GraphicsPath ellipsePath4 = CreateRotatedEllipse(x, y, radiusX, radiusY, materialData.angle);
                             g.DrawPath(pen, ellipsePath4);
+                            ellipsePath4.Dispose();
                             break;
                         case 4:
                             radiusX = diameter;
@@ -312,9 +317,8 @@ namespace CreateMaterial
 
                             int outLine5 = 0;
                             int moji4 = 0;
-                            radiusX = diameter * materialData.dotRatio;
+                            radiusX = materialData.dotLength;
                             radiusY = diameter;
-                            radiusX *= materialData.dotRatio;
 
                             // This upright triangle mirrors the one CreateRotateDelta builds. It
                             // is used only to measure how far the rotated shape reaches on each
@@ -366,6 +370,7 @@ namespace CreateMaterial
                                 }
                             }
 
+                            polygonPath3.Dispose();
                             break;
                         case 7:
                         case 8:
@@ -382,8 +387,8 @@ namespace CreateMaterial
                             //画像からはみ出ないように値を調整する処理
                             if (x < (diameter + 2)) x = (diameter + 2);
                             if (y < (diameter + 2)) y = (diameter + 2);
-                            if (x + (diameter * 2) + 2 > editSize.Width) x = (editSize.Width - diameter + 2);
-                            if (y + (diameter * 2) + 2 > editSize.Height) y = (editSize.Height - diameter + 2);
+                            if (x + (diameter * 2) + 2 > editSize.Width) x = (editSize.Width - diameter - 2);
+                            if (y + (diameter * 2) + 2 > editSize.Height) y = (editSize.Height - diameter - 2);
 
                             PointF center = new PointF(x, y);
 
@@ -398,6 +403,7 @@ namespace CreateMaterial
                                     SurroundColors = new Color[] { Color.DimGray }
                                 };
                                 g.FillPath(pBrush, starPath);
+                                pBrush.Dispose();
                                 if (outLineCheckBox.Checked == true)
                                 {
                                     g.DrawPath(outlineColorPen, starPath);
@@ -417,6 +423,7 @@ namespace CreateMaterial
                                     g.DrawPath(outlineColorPen, starPath);
                                 }
                             }
+                            starPath.Dispose();
                             break;
                         case 10:
                         case 11:
@@ -452,6 +459,7 @@ namespace CreateMaterial
                             {
                                 //グラディエーションブラシ作成
                                 RectangleF gradientRect3 = new RectangleF(x - (radiusX / 2), y - (radiusY / 2), radiusX, radiusY);
+                                brush.Dispose();
                                 brush = new LinearGradientBrush(gradientRect3, spotColor, Color.DimGray, LinearGradientMode.ForwardDiagonal);
                                 g.FillPath(brush, heartPath);
                                 if (materialData.outLineCheck == true)
@@ -473,6 +481,7 @@ namespace CreateMaterial
                             {
                                 g.DrawPath(pen, heartPath);
                             }
+                            heartPath.Dispose();
                             break;
 
                         case 13:
@@ -568,7 +577,7 @@ namespace CreateMaterial
                             // balloon-like outline is swellValue times its height in width.
                             if (x < ((diameter * materialData.swellValue) + 2)) x = ((int)(diameter * materialData.swellValue) + 2);
                             if (y < (diameter + 2)) y = (diameter + 2);
-                            if (x + (diameter * 0.8f) + 2f > editSize.Width) x = (editSize.Width - (int)(diameter * materialData.swellValue) - 2);
+                            if (x + (diameter * materialData.swellValue) + 2f > editSize.Width) x = (editSize.Width - (int)(diameter * materialData.swellValue) - 2);
                             if (y + diameter + 2 > editSize.Height) y = (editSize.Height - diameter - 4);
 
                             float dia = diameter * 2;
@@ -906,6 +915,10 @@ namespace CreateMaterial
                             }
                             break;
                     }
+                    pen.Dispose();
+                    lineColorPen.Dispose();
+                    outlineColorPen.Dispose();
+                    brush.Dispose();
                 }
             }
 

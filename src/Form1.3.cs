@@ -275,7 +275,7 @@ namespace CreateMaterial
 			this.DrawTransBar(transBarValue);
 
 			brightBarValue = 0f;
-			DrawTransBar(brightBarValue);
+			DrawBrightBar(brightBarValue);
 
 			blurBarValue = 1;
 			gradeType = false;
@@ -445,6 +445,7 @@ namespace CreateMaterial
 						saveImage.Save(saveFileDialog.FileName, System.Drawing.Imaging.ImageFormat.Png); 
 
 						saveGraph.Dispose();
+						saveImage.Dispose();
 					}
 					else
 					{
@@ -466,6 +467,7 @@ namespace CreateMaterial
 						saveImage.Save(saveFileDialog.FileName, System.Drawing.Imaging.ImageFormat.Png); 
 
 						saveGraph.Dispose();
+						saveImage.Dispose();
 					}
 				}
 				else
@@ -611,6 +613,7 @@ namespace CreateMaterial
 				System.Drawing.Drawing2D.LinearGradientBrush setBrush = new System.Drawing.Drawing2D.LinearGradientBrush(setRect, color2, color1, gradeMode);
 
 				//Graphics作成
+				g.Dispose();
 				g = Graphics.FromImage(this.tileBackPanel.BackgroundImage );
 
 				//Brushでこのオブジェクトを塗りつぶして表示させます。
@@ -664,9 +667,13 @@ namespace CreateMaterial
 				//Brushでこのオブジェクトを塗りつぶして表示
 				g.FillRectangle(gradeBrush1, tileRect1);
 				g.FillRectangle(gradeBrush2, tileRect2);
+				gradeBrush1.Dispose();
+				gradeBrush2.Dispose();
 			}
+			gradeBrush.Dispose();
 
 			//画像を設定
+			this.gradePictureBox.Image.Dispose();
 			this.gradePictureBox.Image = writbmp;
 		
 			//Graphicsを解放

@@ -359,6 +359,7 @@ namespace CreateMaterial
             Bitmap bitmap = new Bitmap(gradePictureBox.Width, gradePictureBox.Height);
             Graphics g = this.CreateGraphics();
             bitmap.SetResolution(g.DpiX, g.DpiY);
+            g.Dispose();
             gradePictureBox.Image = bitmap;
         }
 
@@ -378,7 +379,7 @@ namespace CreateMaterial
             viewPictureBox.Image = bitmap;
             viewPictureBox.BackgroundImage = bitmap;
             Bitmap bitmap2 = new Bitmap(complatePictureBox.Width, complatePictureBox.Height);
-            bitmap.SetResolution(96f, 96f);
+            bitmap2.SetResolution(96f, 96f);
             complatePictureBox.Image = bitmap2;
 
             //---- 初期値設定
@@ -400,8 +401,8 @@ namespace CreateMaterial
             outLineBNumericUpDown.Value = (decimal)outLineColorPanel.BackColor.B;
             // 配色
             backRNumericUpDown.Value = (decimal)backPanel.BackColor.R;
-            backBNumericUpDown.Value = (decimal)backPanel.BackColor.G;
-            backGNumericUpDown.Value = (decimal)backPanel.BackColor.B;
+            backGNumericUpDown.Value = (decimal)backPanel.BackColor.G;
+            backBNumericUpDown.Value = (decimal)backPanel.BackColor.B;
             c1RNumericUpDown.Value = (decimal)color1Panel.BackColor.R;
             c1GNumericUpDown.Value = (decimal)color1Panel.BackColor.G;
             c1BNumericUpDown.Value = (decimal)color1Panel.BackColor.B;
@@ -618,10 +619,10 @@ namespace CreateMaterial
             g.DrawLine(pen, blurScaleLabel.Width - 2, 0, blurScaleLabel.Width - 2, blurScaleLabel.Height);
             blurScaleLabel.Image = img;
 
-            //------- 不透明度の線とボタン
+            //------- ぼかしの線とボタン
             if (transBarValue > 0)
             {
-                DrawTransBar(blurBarValue);
+                DrawBlurBar((blurBarValue - 1) / 2);
             }
             else
             {
@@ -718,6 +719,7 @@ namespace CreateMaterial
                 }
                 // The Graphics is disposed here because it holds the bitmap that is blurred next.
                 g.Dispose();
+                pen.Dispose();
             }
             //---- ぼかし
             if (materialData.bokasi == true)
@@ -739,6 +741,8 @@ namespace CreateMaterial
                 g.FillRectangle(brush, srcRec);
                 g.DrawImage(bitmap, srcRec, dstRec, GraphicsUnit.Pixel);
                 g.Dispose();
+                brush.Dispose();
+                bitmap.Dispose();
                 bitmap = bitmap2;
                 bitmap = bitmap2;
             }

@@ -313,6 +313,7 @@ namespace CreateMaterial
                 g.FillRectangle(nb, paint);
                 g.DrawImage(bmp, paint, fram, GraphicsUnit.Pixel);
                 g.Dispose();
+                nb.Dispose();
 
                 bmp = nbmp;
 
@@ -484,11 +485,13 @@ namespace CreateMaterial
             {
                 materialData.dotRatio = 1;
                 ratio1NumericUpDown.Value = (decimal)materialData.dotRatio;
+                return;
             }
             if(ratio < 1 && ratio > -1)
             {
                 materialData.dotRatio = -1.1f;
                 ratio1NumericUpDown.Value = (decimal)materialData.dotRatio;
+                return;
             }
             materialData.dotRatio = ratio;
         }
@@ -502,6 +505,7 @@ namespace CreateMaterial
             {
                 materialData.dotLength = -2;
                 longNumericUpDown.Value = materialData.dotLength;
+                return;
             }
 
             //前回が -2 で 今回が -1 の場合
@@ -509,6 +513,7 @@ namespace CreateMaterial
             {
                 materialData.dotLength = 1;
                 longNumericUpDown.Value = materialData.dotLength;
+                return;
             }
 
             materialData.dotLength = newLength;
@@ -564,14 +569,17 @@ namespace CreateMaterial
                 {
                     float w = level * -20;
                     rect = new RectangleF(brightBarPictureBox.Width / 2 - bw * w, 0, bw * w, brightBarPictureBox.Height);
+                    brush.Dispose();
                     brush = new LinearGradientBrush(rect, color1, System.Drawing.Color.DimGray, 90.0F);
                 }
                 if (level > 0)
                 {
                     rect = new RectangleF(brightBarPictureBox.Width / 2, 0, bw * level * 20, brightBarPictureBox.Height);
+                    brush.Dispose();
                     brush = new LinearGradientBrush(rect, color2, System.Drawing.Color.DimGray, 90.0F);
                 }
                 g.FillRectangle(brush, rect);
+                brush.Dispose();
 
                 brightBarPictureBox.Image = bmp;
                 g.Dispose();
@@ -857,6 +865,7 @@ namespace CreateMaterial
                 g.FillRectangle(nb, paint);
                 g.DrawImage(bmp, paint, fram, GraphicsUnit.Pixel);
                 g.Dispose();
+                nb.Dispose();
 
                 bmp = nbmp;
 
@@ -898,6 +907,7 @@ namespace CreateMaterial
                 g.FillRectangle(nb, paint);
                 g.DrawImage(bmp, paint, fram, GraphicsUnit.Pixel);
                 g.Dispose();
+                nb.Dispose();
 
                 bmp = nbmp;
 
@@ -1052,12 +1062,14 @@ namespace CreateMaterial
             g.DrawImage(ebmp, fram, paint, GraphicsUnit.Pixel);
 
             //画像の表示
+            Image oldImage = complatePictureBox.Image;
             complatePictureBox.Image = bmp;    //プレビューに表示
             g.Dispose();
+            ebmp.Dispose();
 
             //ビューワー用に作業画像表示
             viewPictureBox.BackgroundImage = complatePictureBox.Image;
-
+            oldImage.Dispose();
         }
 
 
