@@ -57,11 +57,11 @@ namespace CreateMaterial
             minRNumericUpDown.ValueChanged += new EventHandler(MinRNumericUpDown_ValueChanged);
             maxRNumericUpDown = new NumericUpDown() { Cursor = Cursors.Hand, Location = new Point(513, 120), Maximum = new decimal(new int[4] { 96, 0, 0, 0 }), Minimum = new decimal(new int[4] { 1, 0, 0, 0 }), Name = "maxRNumericUpDown", Size = new Size(34, 19), TabIndex = 12, TabStop = false, TextAlign = HorizontalAlignment.Center, Value = new decimal(new int[4] { 1, 0, 0, 0 }), };
             maxRNumericUpDown.ValueChanged += new EventHandler(MaxRNumericUpDown_ValueChanged);
-            quant1ComboBox = new ComboBox() { Cursor = Cursors.Hand, FormattingEnabled = true, Items = { (object)"少ない", (object)" 中位", (object)"  多い" }, Location = new Point(331, 35), Name = "quant1ComboBox", Size = new Size(59, 20), TabIndex = 14, TabStop = false, Text = "少ない", };
+            quant1ComboBox = new ComboBox() { Cursor = Cursors.Hand, FormattingEnabled = true, Items = { "少ない", " 中位", "  多い" }, Location = new Point(331, 35), Name = "quant1ComboBox", Size = new Size(59, 20), TabIndex = 14, TabStop = false, Text = "少ない", };
             quant1ComboBox.SelectedIndexChanged += new EventHandler(Quant1ComboBox_SelectedIndexChanged);
-            quant2ComboBox = new ComboBox() { Cursor = Cursors.Hand, FormattingEnabled = true, Items = { (object)"少ない", (object)" 中位", (object)"  多い" }, Location = new Point(331, 108), Name = "quant2ComboBox", Size = new Size(59, 20), TabIndex = 15, TabStop = false, Text = "少ない", };
+            quant2ComboBox = new ComboBox() { Cursor = Cursors.Hand, FormattingEnabled = true, Items = { "少ない", " 中位", "  多い" }, Location = new Point(331, 108), Name = "quant2ComboBox", Size = new Size(59, 20), TabIndex = 15, TabStop = false, Text = "少ない", };
             quant2ComboBox.SelectedIndexChanged += new EventHandler(Quant2ComboBox_SelectedIndexChanged);
-            quant3ComboBox = new ComboBox() { Cursor = Cursors.Hand, FormattingEnabled = true, Items = { (object)"少ない", (object)" 中位", (object)"  多い" }, Location = new Point(331, 182), Name = "quant3ComboBox", Size = new Size(59, 20), TabIndex = 16, TabStop = false, Text = "少ない", };
+            quant3ComboBox = new ComboBox() { Cursor = Cursors.Hand, FormattingEnabled = true, Items = { "少ない", " 中位", "  多い" }, Location = new Point(331, 182), Name = "quant3ComboBox", Size = new Size(59, 20), TabIndex = 16, TabStop = false, Text = "少ない", };
             quant3ComboBox.SelectedIndexChanged += new EventHandler(Quant3ComboBox_SelectedIndexChanged);
             label1 = new Label() { AutoSize = true, Location = new Point(422, 141), Name = "label1", Size = new Size(41, 12), TabIndex = 17, Text = "最小径" };
             label2 = new Label() { AutoSize = true, Location = new Point(340, 20), Name = "label2", Size = new Size(41, 12), TabIndex = 18, Text = "色分量" };
@@ -201,7 +201,7 @@ namespace CreateMaterial
             c3RNumericUpDown.ValueChanged += new EventHandler(C3RNumericUpDown_ValueChanged);
             c3BNumericUpDown = new NumericUpDown() { BackColor = Color.LightBlue, Cursor = Cursors.Hand, Font = new Font("MS UI Gothic", 9F, FontStyle.Bold, GraphicsUnit.Point, (byte)128), Location = new Point(232, 205), Maximum = new decimal(new int[4] { 255, 0, 0, 0 }), Name = "c3BNumericUpDown", Size = new Size(40, 19), TabIndex = 54, TabStop = false, TextAlign = HorizontalAlignment.Right };
             c3BNumericUpDown.ValueChanged += new EventHandler(C3BNumericUpDown_ValueChanged);
-            imgSizeComboBox = new ComboBox() { Cursor = Cursors.Hand, FormattingEnabled = true, Items = { (object)"  32×32", (object)"  48×48", (object)"  64×64", (object)"  80×80", (object)"  96×96", (object)"112×112", (object)"128×128", (object)"144×144", (object)"160×160" }, Location = new Point(424, 39), Name = "imgSizeComboBox", Size = new Size(73, 20), TabIndex = 55, TabStop = false, Text = "  64×64" };
+            imgSizeComboBox = new ComboBox() { Cursor = Cursors.Hand, FormattingEnabled = true, Items = { "  32×32", "  48×48", "  64×64", "  80×80", "  96×96", "112×112", "128×128", "144×144", "160×160" }, Location = new Point(424, 39), Name = "imgSizeComboBox", Size = new Size(73, 20), TabIndex = 55, TabStop = false, Text = "  64×64" };
             imgSizeComboBox.SelectedIndexChanged += new EventHandler(ImgSizeComboBox_SelectedIndexChanged);
 
             saveFileDialog = new SaveFileDialog() { DefaultExt = "png", Filter = "ピング(透明付)*.png|*.png", FilterIndex = 0, Title = "全体保存PNG" };

@@ -431,7 +431,7 @@ namespace CreateMaterial
 						// the tiles are drawn over it. The other case starts from a new view-sized
 						// 32bpp ARGB bitmap, whose pixels start transparent.
 						Bitmap saveImage = new System.Drawing.Bitmap(this.tileBackPanel.BackgroundImage);
-						Graphics saveGraph = System.Drawing.Graphics.FromImage((Image)saveImage);
+						Graphics saveGraph = System.Drawing.Graphics.FromImage(saveImage);
 						for(int saveY = 0; saveY <= divNum; saveY++)
 						{
 							for(int saveX = 0; saveX <= divNum; saveX++)
@@ -455,7 +455,7 @@ namespace CreateMaterial
 						// sizes the source by its physical dimensions. A source at the same
 						// resolution then lands one pixel to one pixel.
 						saveImage.SetResolution(96f, 96f);
-						Graphics saveGraph = System.Drawing.Graphics.FromImage((Image)saveImage);
+						Graphics saveGraph = System.Drawing.Graphics.FromImage(saveImage);
 						for(int saveY = 0; saveY <= divNum; saveY++)
 						{
 							for(int saveX = 0; saveX <= divNum; saveX++)

@@ -184,12 +184,10 @@ namespace CreateMaterial
 
                     Pen pen = new Pen(spotColor, materialData.outLineSize);
 
-                    // The colour parts are cast to int, and Color.FromArgb throws if any of them
-                    // falls outside 0 to 255.
-                    Color lineColor = Color.FromArgb((int)materialData.lineColor_R, (int)materialData.lineColor_G, (int)materialData.lineColor_B);
+                    Color lineColor = Color.FromArgb(materialData.lineColor_R, materialData.lineColor_G, materialData.lineColor_B);
                     Pen lineColorPen = new Pen(lineColor, materialData.lineSize);
 
-                    Color outLineColor = Color.FromArgb((int)materialData.outLineColor_R, (int)materialData.outLineColor_G, (int)materialData.outLineColor_B);
+                    Color outLineColor = Color.FromArgb(materialData.outLineColor_R, materialData.outLineColor_G, materialData.outLineColor_B);
                     Pen outlineColorPen = new Pen(outLineColor, materialData.outLineSize);
 
                     Brush brush = new SolidBrush(spotColor);
@@ -613,12 +611,12 @@ namespace CreateMaterial
                                 {
                                     // The rotation is about the clamped centre, so rotating it
                                     // does not move the shape's position.
-                                    matrix.RotateAt((float)materialData.angle, new PointF(x, y));
+                                    matrix.RotateAt(materialData.angle, new PointF(x, y));
                                     path.Transform(matrix);
                                 }
 
                                 brush = new SolidBrush(spotColor);
-                                Color c1 = Color.FromArgb((int)materialData.outLineColor_R, (int)materialData.outLineColor_G, (int)materialData.outLineColor_B);
+                                Color c1 = Color.FromArgb(materialData.outLineColor_R, materialData.outLineColor_G, materialData.outLineColor_B);
                                 // Penを作成（線色：アウトラインカラー、線幅：materialData.outLineSize）
                                 using (System.Drawing.Pen pen1 = new System.Drawing.Pen(c1, materialData.outLineSize))
                                 {
@@ -653,7 +651,7 @@ namespace CreateMaterial
                             float height5 = width5 * materialData.swellValue;
 
                             // 花びら（花弁）を放射状に花枚数分で回転描画
-                            Color c15 = Color.FromArgb((int)materialData.outLineColor_R, (int)materialData.outLineColor_G, (int)materialData.outLineColor_B);
+                            Color c15 = Color.FromArgb(materialData.outLineColor_R, materialData.outLineColor_G, materialData.outLineColor_B);
                             float w = width5;
                             float h = height5;
                             // This is the first pass, which draws only the even-numbered petals.
@@ -752,7 +750,7 @@ namespace CreateMaterial
                             if (x + (diameter) + 3f > editSize.Width) x = (editSize.Width - diameter * 2 - 3);
                             if (y + (diameter) + 3f > editSize.Height) y = (editSize.Height - diameter * 2 - 3);
 
-                            Color c16 = Color.FromArgb((int)materialData.outLineColor_R, (int)materialData.outLineColor_G, (int)materialData.outLineColor_B);
+                            Color c16 = Color.FromArgb(materialData.outLineColor_R, materialData.outLineColor_G, materialData.outLineColor_B);
 
                             int count = materialData.petal; // 放射状の線の本数
                             float outterRadius = diameter; // 放射線の長さ
@@ -813,7 +811,7 @@ namespace CreateMaterial
                             float sectorW = 60f;
                             float startAngle = -120f;
 
-                            Color c17 = Color.FromArgb((int)materialData.outLineColor_R, (int)materialData.outLineColor_G, (int)materialData.outLineColor_B);
+                            Color c17 = Color.FromArgb(materialData.outLineColor_R, materialData.outLineColor_G, materialData.outLineColor_B);
                             using (GraphicsPath path = CreateAnnularSectorByWidth(pointStar, fanRadius, innerRadius, startAngle, sectorW, materialData.angle))
                             using (Pen sectorPen = new Pen(c17, materialData.outLineSize))
                             {
@@ -885,7 +883,7 @@ namespace CreateMaterial
                                 (int)(petalWidth * 0.05f)
                             );
 
-                            Color c18 = Color.FromArgb((int)materialData.outLineColor_R, (int)materialData.outLineColor_G, (int)materialData.outLineColor_B);
+                            Color c18 = Color.FromArgb(materialData.outLineColor_R, materialData.outLineColor_G, materialData.outLineColor_B);
 
 
                             using (GraphicsPath path = Form1.BalloonShape.CreateBalloon3Ellipses(fuusen, petalWidth))

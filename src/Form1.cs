@@ -298,7 +298,7 @@ namespace CreateMaterial
             materialData.limitAngle = 0;
             materialData.angleAreaCheck = false;
             // NumericUpDown.Value is decimal, so it is narrowed to float here.
-            materialData.dotRatio = (float)(float)ratio1NumericUpDown.Value;
+            materialData.dotRatio = (float)ratio1NumericUpDown.Value;
             materialData.dotLength = (int)longNumericUpDown.Value;
             materialData.spotCountMax = (int)spotCountNumeric.Value;
             materialData.bokasi = false;
@@ -392,26 +392,26 @@ namespace CreateMaterial
             color2Panel.BackColor = Color.DarkGray;
             color3Panel.BackColor = Color.DimGray;
             // 線
-            lineRNumericUpDown.Value = (decimal)lineColorPanel.BackColor.R;
-            lineGNumericUpDown.Value = (decimal)lineColorPanel.BackColor.G;
-            lineBNumericUpDown.Value = (decimal)lineColorPanel.BackColor.B;
+            lineRNumericUpDown.Value = lineColorPanel.BackColor.R;
+            lineGNumericUpDown.Value = lineColorPanel.BackColor.G;
+            lineBNumericUpDown.Value = lineColorPanel.BackColor.B;
             // 縁取り
-            outLineRNumericUpDown.Value = (decimal)outLineColorPanel.BackColor.R;
-            outLineGNumericUpDown.Value = (decimal)outLineColorPanel.BackColor.G;
-            outLineBNumericUpDown.Value = (decimal)outLineColorPanel.BackColor.B;
+            outLineRNumericUpDown.Value = outLineColorPanel.BackColor.R;
+            outLineGNumericUpDown.Value = outLineColorPanel.BackColor.G;
+            outLineBNumericUpDown.Value = outLineColorPanel.BackColor.B;
             // 配色
-            backRNumericUpDown.Value = (decimal)backPanel.BackColor.R;
-            backGNumericUpDown.Value = (decimal)backPanel.BackColor.G;
-            backBNumericUpDown.Value = (decimal)backPanel.BackColor.B;
-            c1RNumericUpDown.Value = (decimal)color1Panel.BackColor.R;
-            c1GNumericUpDown.Value = (decimal)color1Panel.BackColor.G;
-            c1BNumericUpDown.Value = (decimal)color1Panel.BackColor.B;
-            c2RNumericUpDown.Value = (decimal)color2Panel.BackColor.R;
-            c2GNumericUpDown.Value = (decimal)color2Panel.BackColor.G;
-            c2BNumericUpDown.Value = (decimal)color2Panel.BackColor.B;
-            c3RNumericUpDown.Value = (decimal)color3Panel.BackColor.R;
-            c3GNumericUpDown.Value = (decimal)color3Panel.BackColor.G;
-            c3BNumericUpDown.Value = (decimal)color3Panel.BackColor.B;
+            backRNumericUpDown.Value = backPanel.BackColor.R;
+            backGNumericUpDown.Value = backPanel.BackColor.G;
+            backBNumericUpDown.Value = backPanel.BackColor.B;
+            c1RNumericUpDown.Value = color1Panel.BackColor.R;
+            c1GNumericUpDown.Value = color1Panel.BackColor.G;
+            c1BNumericUpDown.Value = color1Panel.BackColor.B;
+            c2RNumericUpDown.Value = color2Panel.BackColor.R;
+            c2GNumericUpDown.Value = color2Panel.BackColor.G;
+            c2BNumericUpDown.Value = color2Panel.BackColor.B;
+            c3RNumericUpDown.Value = color3Panel.BackColor.R;
+            c3GNumericUpDown.Value = color3Panel.BackColor.G;
+            c3BNumericUpDown.Value = color3Panel.BackColor.B;
             // Changing these values can raise the controls' change events. Per the comment above,
             // that is how Paint and Selected get run for the initial state.
             spotCountNumeric.Value = new decimal(800);
