@@ -200,9 +200,7 @@ namespace CreateMaterial
 		/// </summary>
 		private void ImgSizeComboBox_SelectedIndexChanged(object sender, System.EventArgs e)
 		{
-			int indexCount = imgSizeComboBox.SelectedIndex;
-
-			switch(indexCount)
+			switch(imgSizeComboBox.SelectedIndex)
 			{
 				case 0:
 					complatePictureBox.Width = 32;
@@ -339,9 +337,6 @@ namespace CreateMaterial
 			//ダイアログを表示する
             DialogResult result = saveFileDialog.ShowDialog(); 
 
-			//現在表示されている画像をコピーして保存する
-			Bitmap dispBitmap = new System.Drawing.Bitmap(complatePictureBox.Image);
-
 			//OKボタンがクリックされたとき、選択されたファイル名を表示する
 			if (result == DialogResult.OK)
 			{
@@ -356,8 +351,6 @@ namespace CreateMaterial
 					MessageBox.Show("画像ファイル名が入力されていません。", "警告", MessageBoxButtons.OK, MessageBoxIcon.Warning);
 				}
 			}
-			
-			dispBitmap.Dispose();
 		}
 
 		/// <summary>
@@ -367,9 +360,6 @@ namespace CreateMaterial
 		{
 			//ダイアログを表示する
             DialogResult result = saveFileDialog.ShowDialog(); 
-
-			//現在表示されている画像をコピーして保存する
-			Bitmap dispBitmap = new System.Drawing.Bitmap(editPictureBox.Image);
 
 			//OKボタンがクリックされたとき、選択されたファイル名を表示する
 			if (result == DialogResult.OK)
@@ -384,8 +374,6 @@ namespace CreateMaterial
 					MessageBox.Show("画像ファイル名が入力されていません。", "警告", MessageBoxButtons.OK, MessageBoxIcon.Warning);
 				}
 			}
-			
-			dispBitmap.Dispose();
 		}
 
 		/// <summary>

@@ -80,7 +80,7 @@ namespace CreateMaterial
                         colorArray = new Color[] { color1, color2, color2, color3 };
                         break;
                     case 122:
-                        colorArray = new Color[] { color1, color2, color2, color3, color3 }; ;
+                        colorArray = new Color[] { color1, color2, color2, color3, color3 };
                         break;
                     case 123:
                         colorArray = new Color[] { color1, color2, color2, color3, color3, color3 };
@@ -374,7 +374,6 @@ namespace CreateMaterial
                         case 8:
                         case 9:
 
-                            PointF[] starPoints = new PointF[10]; // 10点の配列を作成
                             int index = 0;
 
                             // From here on, diameter holds the radius for the rest of this spot,
@@ -427,15 +426,10 @@ namespace CreateMaterial
                         case 11:
                         case 12:
 
-                            radiusX = diameter;
-                            radiusY = diameter;
                             // The heart's bounding size is 1.5 by 1.2 times the diameter. For a
                             // diameter of 20, that is 30 by 24 before rotation.
                             radiusX = diameter * 1.5f;
                             radiusY = diameter + diameter * 0.2f;
-
-                            float radiuX = x;
-                            float radiuY = y;
 
                             //画像からはみ出ないように値を調整する処理
                             PointF pp1c;
@@ -486,9 +480,6 @@ namespace CreateMaterial
 
                             radiusX = diameter;
                             radiusY = diameter;
-
-                            float radiusX1 = x;
-                            float radiusY1 = y;
 
                             // After halving, diameter is the petal tip radius used by the polygon
                             // below. The clamps still use the full-size radiusX and radiusY.
@@ -652,8 +643,6 @@ namespace CreateMaterial
 
                             // 花びら（花弁）を放射状に花枚数分で回転描画
                             Color c15 = Color.FromArgb(materialData.outLineColor_R, materialData.outLineColor_G, materialData.outLineColor_B);
-                            float w = width5;
-                            float h = height5;
                             // This is the first pass, which draws only the even-numbered petals.
                             // The second pass draws the odd ones, so they always lie on top of
                             // their neighbours.
@@ -661,7 +650,7 @@ namespace CreateMaterial
                             {
                                 float angle5 = 360f * ii / petalCount;
 
-                                using (GraphicsPath petalPath = CreateEggPetal(h, w))
+                                using (GraphicsPath petalPath = CreateEggPetal(height5, width5))
                                 {
                                     using (Matrix matrix = new Matrix())
                                     {
@@ -697,7 +686,7 @@ namespace CreateMaterial
                             {
                                 float angle5 = 360f * jj / petalCount;
 
-                                using (GraphicsPath petalPath = CreateEggPetal(h, w))
+                                using (GraphicsPath petalPath = CreateEggPetal(height5, width5))
                                 {
                                     using (Matrix matrix = new Matrix())
                                     {
@@ -750,8 +739,6 @@ namespace CreateMaterial
                             if (x + (diameter) + 3f > editSize.Width) x = (editSize.Width - diameter * 2 - 3);
                             if (y + (diameter) + 3f > editSize.Height) y = (editSize.Height - diameter * 2 - 3);
 
-                            Color c16 = Color.FromArgb(materialData.outLineColor_R, materialData.outLineColor_G, materialData.outLineColor_B);
-
                             int count = materialData.petal; // 放射状の線の本数
                             float outterRadius = diameter; // 放射線の長さ
                             PointF starCenterPoint = new PointF(x, y); // 放射線の中心
@@ -761,12 +748,10 @@ namespace CreateMaterial
                                 // The rays are spread evenly over the full circle. A count of 0 or
                                 // less draws none.
                                 double lineAngle = 2 * Math.PI * i_2 / count; // 360度を count 等分した角度
-                                float xEnd = outterRadius;
-                                float yEnd = outterRadius;
 
                                 // 線の先端
-                                float tipX = starCenterPoint.X + (float)(Math.Cos(lineAngle) * xEnd);
-                                float tipY = starCenterPoint.Y + (float)(Math.Sin(lineAngle) * yEnd);
+                                float tipX = starCenterPoint.X + (float)(Math.Cos(lineAngle) * outterRadius);
+                                float tipY = starCenterPoint.Y + (float)(Math.Sin(lineAngle) * outterRadius);
                                 // Each dot is 10% of the ray length, truncated to int. For a ray
                                 // length of 40 that is 4 pixels.
                                 int tipRadius = (int)(diameter * 0.1f);
@@ -786,8 +771,8 @@ namespace CreateMaterial
                                 for (int j = 1; j < fiveCount; j++)
                                 {
                                     // 線の途中の点 = 中心点の座標 ＋ (三角関数で分解した計算) * (半径 - 線の間隔)
-                                    tipX = starCenterPoint.X + (float)(Math.Cos(lineAngle) * (xEnd - fiveCount * j));
-                                    tipY = starCenterPoint.Y + (float)(Math.Sin(lineAngle) * (yEnd - fiveCount * j));
+                                    tipX = starCenterPoint.X + (float)(Math.Cos(lineAngle) * (outterRadius - fiveCount * j));
+                                    tipY = starCenterPoint.Y + (float)(Math.Sin(lineAngle) * (outterRadius - fiveCount * j));
 
                                     g.FillEllipse(brush, tipX - tipRadius / 2, tipY - tipRadius / 2, tipRadius, tipRadius);
                                 }

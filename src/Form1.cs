@@ -416,7 +416,7 @@ namespace CreateMaterial
             // that is how Paint and Selected get run for the initial state.
             spotCountNumeric.Value = new decimal(800);
             // 花びら数
-            petalNumericUpDown.Value = new decimal(8); ;
+            petalNumericUpDown.Value = new decimal(8);
             // オブジェクト
             ratio1NumericUpDown.Value = new decimal(1);
             longNumericUpDown.Value = new decimal(1);
@@ -743,7 +743,6 @@ namespace CreateMaterial
                 g.Dispose();
                 brush.Dispose();
                 bitmap.Dispose();
-                bitmap = bitmap2;
                 bitmap = bitmap2;
             }
             //---- 明るさ

@@ -19,14 +19,8 @@ namespace CreateMaterial
             float outerRadius = w / 2;
             float innerRadius, step;
             float rot = 0;
-            float outerX, outerY;
             var outerPt = new PointF(0, 0);
             var innerPt = new PointF(0, 0);
-
-            float left = x - outerRadius;
-            float top = y - outerRadius;
-            float width = w;
-            float height = h;
 
             PointF center = new PointF(x, y);
 
@@ -42,9 +36,6 @@ namespace CreateMaterial
             float toRadianStep = step * 0.01745f;
             float toRadianRot = rot * 0.01745f;
             float toRadianStep2 = toRadianStep / 2;
-
-            outerX = (float)(center.X + outerRadius * Math.Sin(0.0));
-            outerY = (float)(center.Y - outerRadius * Math.Cos(0.0));
 
             // Runs five times, writing one outer and one inner point each pass to fill all ten
             // slots. The -0.1 margin stops float drift from adding a sixth pass that would overrun
@@ -288,9 +279,6 @@ namespace CreateMaterial
             {
                 materialData.bokasi = true;
 
-                int mwidth = materialData.width;
-                int mheight = materialData.height;
-
                 //編集用画像セット
                 Bitmap bmp = new Bitmap(editPictureBox.Image);
                 bmp.SetResolution(96F, 96F);
@@ -324,9 +312,6 @@ namespace CreateMaterial
             else
             {
                 materialData.bokasi = false;
-
-                int mwidth = materialData.width;
-                int mheight = materialData.height;
 
                 //編集用画像セット
                 Bitmap bmp = new Bitmap(putPictureBox.Image);
@@ -612,12 +597,11 @@ namespace CreateMaterial
         //トラックバー数値変換
         public int TrackBarFromTransValue(float value)
         {
-            float level = value;
             int barLevel = 0;
             // Only exact multiples of 0.05 in float match, and opacity 0..1 maps to bar 20..0. Any
             // other value falls through to 0, which reads as fully opaque. Callers keep
             // transBarValue on these exact values through (20 - v) / 20.
-            switch (level)
+            switch (value)
             {
                 //0.05刻み
                 case (0):
@@ -953,14 +937,13 @@ namespace CreateMaterial
         // 明るさを変える
         public static Bitmap AdjustBrightness(Bitmap src, float brightness)
         {
-            float bb = brightness;
             // ①ColorMatrixオブジェクトを作成
             float[][] ptsArray ={
         new float[]{1, 0, 0, 0, 0},
         new float[]{0, 1, 0, 0, 0},
         new float[]{0, 0, 1, 0, 0},
         new float[]{0, 0, 0, 1, 0},
-        new float[]{bb, bb, bb, 0, 1}};
+        new float[]{brightness, brightness, brightness, 0, 1}};
 
 
             //ColorMatrix オブジェクトの初期化
@@ -990,9 +973,8 @@ namespace CreateMaterial
         // 画像のぼかし
         public static Bitmap BoxBlur(Bitmap src, int blurSize)
         {
-            int bs = blurSize;
             // ぼかし範囲
-            int r = bs / 2;
+            int r = blurSize / 2;
 
             // 出力先画像
             Bitmap dst = new Bitmap(src.Width, src.Height);
