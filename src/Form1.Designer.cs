@@ -66,7 +66,7 @@ namespace CreateMaterial
             label1 = new Label() { AutoSize = true, Location = new Point(422, 141), Name = "label1", Size = new Size(41, 12), TabIndex = 17, Text = "最小径" };
             label2 = new Label() { AutoSize = true, Location = new Point(340, 20), Name = "label2", Size = new Size(41, 12), TabIndex = 18, Text = "色分量" };
             ratio1NumericUpDown = new NumericUpDown() { Cursor = Cursors.Hand, DecimalPlaces = 1, Increment = new decimal(new int[4] { 1, 0, 0, 65536 }), Location = new Point(508, 65), Maximum = new decimal(new int[4] { 5, 0, 0, 0 }), Minimum = new decimal(new int[4] { 1, 0, 0, 0 }), Name = "ratio1NumericUpDown", Size = new Size(39, 19), TabIndex = 19, TabStop = false, TextAlign = HorizontalAlignment.Center, Value = new decimal(new int[4] { 1, 0, 0, 0 }), };
-            ratio1NumericUpDown.ValueChanged += new EventHandler(Ratio1NumericUpDown_Click);
+            ratio1NumericUpDown.ValueChanged += new EventHandler(Ratio1NumericUpDown_ValueChanged);
             label3 = new Label() { AutoSize = true, Location = new Point(449, 67), Name = "label3", RightToLeft = RightToLeft.Yes, Size = new Size(53, 12), TabIndex = 22, Text = "丸縦横比" };
             spotCountNumeric = new NumericUpDown() { Cursor = Cursors.Hand, Location = new Point(501, 40), Maximum = new decimal(new int[4] { 50000, 0, 0, 0 }), Minimum = new decimal(new int[4] { 3, 0, 0, 0 }), Name = "spotCountNumeric", Size = new Size(51, 19), TabIndex = 23, TabStop = false, TextAlign = HorizontalAlignment.Center, Value = new decimal(new int[4] { 800, 0, 0, 0 }), };
             spotCountNumeric.ValueChanged += new EventHandler(SpotCountNumeric_ValueChanged);

@@ -213,21 +213,21 @@ namespace CreateMaterial
                             radiusX = diameter * materialData.dotRatio;
                             radiusY = diameter;
                             //画像からはみ出ないように値を調整する処理
-                            PointF pp1;
-                            PointF pp2;
+                            PointF circleBottom;
+                            PointF circleRight;
                             // The extrema are measured for an ellipse at the origin, so only their
-                            // magnitudes matter. pp2.X bounds the horizontal reach and pp1.Y the
-                            // vertical reach of the rotated shape.
-                            FindEllipseExtrema(0, 0, radiusX, radiusY, materialData.angle, out pp1, out pp2);
-                            pp2.X = Math.Abs(pp2.X);
-                            pp1.Y = Math.Abs(pp1.Y);
+                            // magnitudes matter. circleRight.X bounds the horizontal reach and
+                            // circleBottom.Y the vertical reach of the rotated shape.
+                            FindEllipseExtrema(0, 0, radiusX, radiusY, materialData.angle, out circleBottom, out circleRight);
+                            circleRight.X = Math.Abs(circleRight.X);
+                            circleBottom.Y = Math.Abs(circleBottom.Y);
                             // These clamps keep the centre far enough from each edge of editSize
                             // that the rotated ellipse stays inside. The ±1 is a small margin
                             // against antialiased edge pixels.
-                            if (x < (pp2.X - (diameter / 2) + 1)) x = (pp2.X - (diameter / 2) + 1);
-                            if (y < (pp1.Y - (diameter / 2) + 1)) y = (pp1.Y - (diameter / 2) + 1);
-                            if (x > editSize.Width - pp2.X + (diameter / 2 - 1)) x = (editSize.Width - pp2.X + (diameter / 2 - 1));
-                            if (y > editSize.Height - pp1.Y + (diameter / 2 - 1)) y = (editSize.Height - pp1.Y + (diameter / 2 - 1));
+                            if (x < (circleRight.X - (diameter / 2) + 1)) x = (circleRight.X - (diameter / 2) + 1);
+                            if (y < (circleBottom.Y - (diameter / 2) + 1)) y = (circleBottom.Y - (diameter / 2) + 1);
+                            if (x > editSize.Width - circleRight.X + (diameter / 2 - 1)) x = (editSize.Width - circleRight.X + (diameter / 2 - 1));
+                            if (y > editSize.Height - circleBottom.Y + (diameter / 2 - 1)) y = (editSize.Height - circleBottom.Y + (diameter / 2 - 1));
 
                             GraphicsPath ellipsePath2 = CreateRotatedEllipse(x, y, radiusX, radiusY, materialData.angle);
                             g.FillPath(brush, ellipsePath2);
@@ -243,15 +243,15 @@ namespace CreateMaterial
                             radiusX = diameter * materialData.dotRatio;
                             radiusY = diameter;
                             //画像からはみ出ないように値を調整する処理
-                            PointF pp1a;
-                            PointF pp2b;
-                            FindEllipseExtrema(0, 0, radiusX, radiusY, materialData.angle, out pp1a, out pp2b);
-                            pp2b.X = Math.Abs(pp2b.X);
-                            pp1a.Y = Math.Abs(pp1a.Y);
-                            if (x < (pp2b.X - (diameter / 2) + 2)) x = (pp2b.X - (diameter / 2) + 2);
-                            if (y < (pp1a.Y - (diameter / 2) + 2)) y = (pp1a.Y - (diameter / 2) + 2);
-                            if (x > editSize.Width - pp2b.X + (diameter / 2 - 1)) x = (editSize.Width - pp2b.X + (diameter / 2 - 1));
-                            if (y > editSize.Height - pp1a.Y + (diameter / 2 - 1)) y = (editSize.Height - pp1a.Y + (diameter / 2 - 1));
+                            PointF sphereBottom;
+                            PointF sphereRight;
+                            FindEllipseExtrema(0, 0, radiusX, radiusY, materialData.angle, out sphereBottom, out sphereRight);
+                            sphereRight.X = Math.Abs(sphereRight.X);
+                            sphereBottom.Y = Math.Abs(sphereBottom.Y);
+                            if (x < (sphereRight.X - (diameter / 2) + 2)) x = (sphereRight.X - (diameter / 2) + 2);
+                            if (y < (sphereBottom.Y - (diameter / 2) + 2)) y = (sphereBottom.Y - (diameter / 2) + 2);
+                            if (x > editSize.Width - sphereRight.X + (diameter / 2 - 1)) x = (editSize.Width - sphereRight.X + (diameter / 2 - 1));
+                            if (y > editSize.Height - sphereBottom.Y + (diameter / 2 - 1)) y = (editSize.Height - sphereBottom.Y + (diameter / 2 - 1));
                             //グラディエーションブラシ作成
                             RectangleF gradientRect = new RectangleF(x - (radiusX / 2), y - (radiusY / 2), radiusX, radiusY);
                             brush.Dispose();
@@ -274,15 +274,15 @@ namespace CreateMaterial
                             // the width 4 times the height.
                             radiusX *= materialData.dotRatio;
                             //画像からはみ出ないように値を調整する処理
-                            PointF pp1b;
-                            PointF pp2c;
-                            FindEllipseExtrema(0, 0, radiusX, radiusY, materialData.angle, out pp1b, out pp2c);
-                            pp2c.X = Math.Abs(pp2c.X);
-                            pp1b.Y = Math.Abs(pp1b.Y);
-                            if (x < (pp2c.X - (diameter / 2) + 2)) x = (pp2c.X - (diameter / 2) + 2);
-                            if (y < (pp1b.Y - (diameter / 2) + 2)) y = (pp1b.Y - (diameter / 2) + 2);
-                            if (x > editSize.Width - pp2c.X + (diameter / 2 - 1)) x = (editSize.Width - pp2c.X + (diameter / 2 - 1));
-                            if (y > editSize.Height - pp1b.Y + (diameter / 2 - 1)) y = (editSize.Height - pp1b.Y + (diameter / 2 - 1));
+                            PointF ringBottom;
+                            PointF ringRight;
+                            FindEllipseExtrema(0, 0, radiusX, radiusY, materialData.angle, out ringBottom, out ringRight);
+                            ringRight.X = Math.Abs(ringRight.X);
+                            ringBottom.Y = Math.Abs(ringBottom.Y);
+                            if (x < (ringRight.X - (diameter / 2) + 2)) x = (ringRight.X - (diameter / 2) + 2);
+                            if (y < (ringBottom.Y - (diameter / 2) + 2)) y = (ringBottom.Y - (diameter / 2) + 2);
+                            if (x > editSize.Width - ringRight.X + (diameter / 2 - 1)) x = (editSize.Width - ringRight.X + (diameter / 2 - 1));
+                            if (y > editSize.Height - ringBottom.Y + (diameter / 2 - 1)) y = (editSize.Height - ringBottom.Y + (diameter / 2 - 1));
 
                             GraphicsPath ellipsePath4 = CreateRotatedEllipse(x, y, radiusX, radiusY, materialData.angle);
                             g.DrawPath(pen, ellipsePath4);
@@ -313,8 +313,8 @@ namespace CreateMaterial
                         case 5:
                         case 6:
 
-                            int outLine5 = 0;
-                            int moji4 = 0;
+                            int startMargin = 0;
+                            int endMargin = 0;
                             radiusX = materialData.dotLength;
                             radiusY = diameter;
 
@@ -338,20 +338,20 @@ namespace CreateMaterial
                             // edge.
                             if (materialData.outLineCheck == true)
                             {
-                                outLine5 = 2;
-                                moji4 = 1;
+                                startMargin = 2;
+                                endMargin = 1;
                             }
                             else
                             {
-                                outLine5 = 0;
-                                moji4 = 0;
+                                startMargin = 0;
+                                endMargin = 0;
                             }
 
-                            if (x < (retB.X + outLine5)) x = (retB.X + outLine5);
-                            if (y < (retB.Y + outLine5)) y = (retB.Y + outLine5);
-                            if (x + (retR.X + moji4) > editSize.Width) x = (editSize.Width - (retR.X + moji4));
-                            if (y + (retB.Y + moji4) > editSize.Height) y = (editSize.Height - (retB.Y + moji4));
-                            if (y + (retR.Y + moji4) > editSize.Height) y = (editSize.Height - (retR.Y + moji4));
+                            if (x < (retB.X + startMargin)) x = (retB.X + startMargin);
+                            if (y < (retB.Y + startMargin)) y = (retB.Y + startMargin);
+                            if (x + (retR.X + endMargin) > editSize.Width) x = (editSize.Width - (retR.X + endMargin));
+                            if (y + (retB.Y + endMargin) > editSize.Height) y = (editSize.Height - (retB.Y + endMargin));
+                            if (y + (retR.Y + endMargin) > editSize.Height) y = (editSize.Height - (retR.Y + endMargin));
 
                             // Here dotLength is the triangle's width and diameter its height.
                             GraphicsPath polygonPath3 = CreateRotateDelta(x, y, materialData.dotLength, diameter, materialData.angle);
@@ -432,18 +432,18 @@ namespace CreateMaterial
                             radiusY = diameter + diameter * 0.2f;
 
                             //画像からはみ出ないように値を調整する処理
-                            PointF pp1c;
-                            PointF pp2d;
-                            FindEllipseExtrema(0, 0, radiusX, radiusY, materialData.angle, out pp1c, out pp2d);
-                            pp2d.X = Math.Abs(pp2d.X);
-                            pp1c.Y = Math.Abs(pp1c.Y);
+                            PointF heartBottom;
+                            PointF heartRight;
+                            FindEllipseExtrema(0, 0, radiusX, radiusY, materialData.angle, out heartBottom, out heartRight);
+                            heartRight.X = Math.Abs(heartRight.X);
+                            heartBottom.Y = Math.Abs(heartBottom.Y);
                             // The ±1.4 and 0.1 factors pad the extrema clamp for the heart's
                             // proportions. The bottom margin is 4 because its point sits lower
                             // than the lobes.
-                            if (x < (pp2d.X - (diameter / 2 * 1.4f) + 2)) x = (pp2d.X - (diameter / 2 * 1.4f) + 2);
-                            if (y < (pp1c.Y - (diameter / 2) + (diameter * 0.1f) + 2)) y = (pp1c.Y - (diameter / 2) + (diameter * 0.1f) + 2);
-                            if (x > editSize.Width - pp2d.X + (diameter / 2 * 1.4f) - 2) x = (editSize.Width - pp2d.X + (diameter / 2 * 1.4f) - 2);
-                            if (y > editSize.Height - pp1c.Y + (diameter / 2) - 4) y = (editSize.Height - pp1c.Y + (diameter / 2) - 4);
+                            if (x < (heartRight.X - (diameter / 2 * 1.4f) + 2)) x = (heartRight.X - (diameter / 2 * 1.4f) + 2);
+                            if (y < (heartBottom.Y - (diameter / 2) + (diameter * 0.1f) + 2)) y = (heartBottom.Y - (diameter / 2) + (diameter * 0.1f) + 2);
+                            if (x > editSize.Width - heartRight.X + (diameter / 2 * 1.4f) - 2) x = (editSize.Width - heartRight.X + (diameter / 2 * 1.4f) - 2);
+                            if (y > editSize.Height - heartBottom.Y + (diameter / 2) - 4) y = (editSize.Height - heartBottom.Y + (diameter / 2) - 4);
 
                             GraphicsPath heartPath = CreateRotateHert(x, y, radiusX, radiusY, materialData.angle);
                             Pen heartPen = new Pen(spotColor, materialData.outLineSize);
@@ -743,11 +743,11 @@ namespace CreateMaterial
                             float outterRadius = diameter; // 放射線の長さ
                             PointF starCenterPoint = new PointF(x, y); // 放射線の中心
 
-                            for (int i_2 = 0; i_2 < count; i_2++)
+                            for (int rayIndex = 0; rayIndex < count; rayIndex++)
                             {
                                 // The rays are spread evenly over the full circle. A count of 0 or
                                 // less draws none.
-                                double lineAngle = 2 * Math.PI * i_2 / count; // 360度を count 等分した角度
+                                double lineAngle = 2 * Math.PI * rayIndex / count; // 360度を count 等分した角度
 
                                 // 線の先端
                                 float tipX = starCenterPoint.X + (float)(Math.Cos(lineAngle) * outterRadius);

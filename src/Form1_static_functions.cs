@@ -461,7 +461,7 @@ namespace CreateMaterial
             selectSet = selectA * 100 + selectB * 10 + selectC;
         }
 
-        private void Ratio1NumericUpDown_Click(object sender, EventArgs e)
+        private void Ratio1NumericUpDown_ValueChanged(object sender, EventArgs e)
         {
             float ratio = (float)ratio1NumericUpDown.Value;
             // A box value of -1 is shown as 1, and values strictly between -1 and 1 are shown as
